@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using CALRIRO.Registration.Models.Enums;
-using CALRIRO.Registration.Models.Resources;
 using CALRIRO.Registration.Models.ViewModels;
 using CALRIRO.Registration.Web.Client.Containers;
 using Microsoft.Extensions.Localization;

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using CALRIRO.Registration.Models.Dto;
-using CALRIRO.Registration.Models.Resources;
 using CALRIRO.Registration.Web.Client.Containers;
 using CALRIRO.Registration.Web.Shared.Models;
 using Newtonsoft.Json;

@@ -11,6 +11,7 @@ using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
 using Radzen;
 using Radzen.Blazor;
+using Tooltip = CALRIRO.Registration.Web.Client.Components.Tooltip;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -979,7 +979,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
 
             if (Type == "corporateBusiness")
             {
-                Model.BusinessType = Enumeration.BusinessType.Corporate;
+                Model.BusinessType = Enumeration.BusinessType.CorporateBusiness;
             }
             else
             {

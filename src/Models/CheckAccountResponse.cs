@@ -1,0 +1,7 @@
+namespace CALRIRO.Registration.Models.Dto.Nafath
+{
+    public class CheckAccountResponse
+    {
+        public bool IsSuccess { get; set; }
+    }
+}
