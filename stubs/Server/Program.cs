@@ -98,11 +98,13 @@ app.MapPost("/Register/CheckAccount", (CheckAccountRequest request) =>
 
 app.MapPost("/Register/PostAsync", (string countryCode, RegisterVm model) =>
 {
-    if (string.IsNullOrEmpty(model.Email) || !emails.TryAdd(model.Email, model))
+    var emailError = string.IsNullOrEmpty(model.Email) ? "The Email field is required."
+        : !emails.TryAdd(model.Email, model) ? "This email is already registered." : null;
+    if (emailError != null)
         return new GenericResponse<object>
         {
             IsSuccess = false,
-            ValidationErrors = new List<ValidationError> { new ValidationError { Name = "Email", Error = "This email is already registered." } }
+            ValidationErrors = new List<ValidationError> { new ValidationError { Name = "Email", Error = emailError } }
         };
     Console.WriteLine($"Registered {model.Email} ({model.BrandNameEn}, mobile {model.PhoneNumber}) in {countryCode}");
     return new GenericResponse<object> { IsSuccess = true };
