@@ -46,8 +46,11 @@ namespace CALRIRO.Registration.Web.Client.Tests
         private readonly Dictionary<string, Func<string, HttpResponseMessage>> _routes = new Dictionary<string, Func<string, HttpResponseMessage>>();
         public List<(string Route, string Query, string Body)> Requests { get; } = new List<(string, string, string)>();
 
-        public void On(string route, object answer, HttpStatusCode status = HttpStatusCode.OK) =>
-            _routes[route] = _ => new HttpResponseMessage(status) { Content = new StringContent(JsonSerializer.Serialize(answer), Encoding.UTF8, "application/json") };
+        public void On(string route, object answer, HttpStatusCode status = HttpStatusCode.OK) => On(route, _ => answer, status);
+
+        /// <summary>Answers from the request's body.</summary>
+        public void On(string route, Func<string, object> answer, HttpStatusCode status = HttpStatusCode.OK) =>
+            _routes[route] = body => new HttpResponseMessage(status) { Content = new StringContent(JsonSerializer.Serialize(answer(body)), Encoding.UTF8, "application/json") };
 
         public IEnumerable<string> Called => Requests.Select(r => r.Route);
 
