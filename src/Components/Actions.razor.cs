@@ -30,6 +30,7 @@ namespace CALRIRO.Registration.Web.Client.Components
         [Inject] private IJSRuntime JSRuntime { get; set; }
         [Inject] private ReCaptchaContainer ReCaptchaContainer { get; set; }
         [Inject] private RegisterStateContainer StateContainer { get;set; }
+        [Inject] private IServiceProvider ServiceProvider { get; set; }
         [Parameter]
         public string NextUrl { get; set; }
         [Parameter]
@@ -77,6 +78,7 @@ namespace CALRIRO.Registration.Web.Client.Components
             // this run. Validate runs the model's validators before the OTP, terms and reCAPTCHA
             // checks.
             var editContext = new EditContext(Model);
+            editContext.EnableDataAnnotationsValidation(ServiceProvider);
             editContext.NotifyValidationStateChanged();
             if (!editContext.Validate())
             {
@@ -99,6 +101,7 @@ namespace CALRIRO.Registration.Web.Client.Components
                 ReCaptchaContainer.DisablePostButton = false;
                 this.uncheckedTerms = true;
                 StateHasChanged();
+                StateContainer.OnChange -= StateHasChanged;
                 StateContainer.OnChange += StateHasChanged;
                 return;
             }
@@ -113,11 +116,13 @@ namespace CALRIRO.Registration.Web.Client.Components
                     {
                         ReCaptchaContainer.SetModel(ReCaptchaContainer.ValidreCaptcha, response, ReCaptchaContainer.ServerVerification);
                         StateHasChanged();
+                        StateContainer.OnChange -= StateHasChanged;
                         StateContainer.OnChange += StateHasChanged;
                         // The token is checked on the server first. The registration post is sent
                         // only after that check returns 200.
                         var responseH = await Http.PostAsJsonAsync("/ReCaptcha/Post", new ReCaptchaAPIArgs() { ReCaptchaResponse = response });
                         StateHasChanged();
+                        StateContainer.OnChange -= StateHasChanged;
                         StateContainer.OnChange += StateHasChanged;
                         if (responseH.StatusCode == System.Net.HttpStatusCode.OK)
                         {
@@ -134,7 +139,7 @@ namespace CALRIRO.Registration.Web.Client.Components
                                 var result = await response1.Content.ReadFromJsonAsync<GenericResponse<CALRIRO.Registration.Models.Models.SystemUser>>();
                                 if (result.IsSuccess)
                                 {
-                                    Navigation.NavigateTo("/done", false);
+                                    Navigation.NavigateTo("/done/" + Code, false);
                                 }
                                 else if (!result.IsSuccess && result.ValidationErrors != null && result.ValidationErrors.Any())
                                 {

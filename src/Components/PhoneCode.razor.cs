@@ -49,7 +49,7 @@ namespace CALRIRO.Registration.Web.Client.Components
             if (IsPhoneWork)
             {
                 // This fragment runs only when the EditForm renders, so it reads Model at that
-                // time. Model must already be set by then, or the property reads throw.
+                // time.
                 RenderFragment<EditContext> formContent = context => formBuilder =>
                 {
                     formBuilder.OpenComponent<DataAnnotationsValidator>(3);
@@ -65,9 +65,9 @@ namespace CALRIRO.Registration.Web.Client.Components
                     formBuilder.AddAttribute(12, "id", "options");
                     formBuilder.AddAttribute(13, "class", "form-control");
                     // The select posts the option value, which is a CountryCode string. The binder
-                    // writes that into WorkPhoneCountryId, so a non-numeric code will not convert.
-                    formBuilder.AddAttribute(14, "value", BindConverter.FormatValue(Model.WorkPhoneCountryId));
-                    formBuilder.AddAttribute(15, "onchange", EventCallback.Factory.CreateBinder(this, value => Model.WorkPhoneCountryId = value, Model.WorkPhoneCountryId));
+                    // writes the CountryId of that code into WorkPhoneCountryId.
+                    formBuilder.AddAttribute(14, "value", CountryCodeOf(Model.WorkPhoneCountryId));
+                    formBuilder.AddAttribute(15, "onchange", EventCallback.Factory.CreateBinder<string>(this, value => Model.WorkPhoneCountryId = CountryIdOf(value), CountryCodeOf(Model.WorkPhoneCountryId)));
                     // Marks "value" as the attribute the browser changes, so the diff keeps the
                     // rendered value in step with what the user picked.
                     formBuilder.SetUpdatesAttributeName("value");
@@ -97,8 +97,7 @@ namespace CALRIRO.Registration.Web.Client.Components
                     formBuilder.CloseElement();
                 };
 
-                // The EditForm gets the _editContext created in OnInitializedAsync. A render
-                // before that finishes passes null here.
+                // The EditForm gets the _editContext created at the start of OnInitializedAsync.
                 builder.OpenComponent<EditForm>(0);
                 builder.AddAttribute(1, "EditContext", _editContext);
                 builder.AddAttribute(2, "ChildContent", formContent);
@@ -115,8 +114,8 @@ namespace CALRIRO.Registration.Web.Client.Components
             builder.AddAttribute(43, "name", "options");
             builder.AddAttribute(44, "id", "options");
             builder.AddAttribute(45, "class", "form-control");
-            builder.AddAttribute(46, "value", BindConverter.FormatValue(StateContainer.RegisterModel.PhoneCountryId));
-            builder.AddAttribute(47, "onchange", EventCallback.Factory.CreateBinder(this, value => StateContainer.RegisterModel.PhoneCountryId = value, StateContainer.RegisterModel.PhoneCountryId));
+            builder.AddAttribute(46, "value", CountryCodeOf(StateContainer.RegisterModel.PhoneCountryId));
+            builder.AddAttribute(47, "onchange", EventCallback.Factory.CreateBinder<string>(this, value => StateContainer.RegisterModel.PhoneCountryId = CountryIdOf(value), CountryCodeOf(StateContainer.RegisterModel.PhoneCountryId)));
             builder.SetUpdatesAttributeName("value");
             // Options take sequences 48 to 55, and the next literal starts at 56.
             AddCountryOptions(builder, 48);
@@ -161,8 +160,14 @@ namespace CALRIRO.Registration.Web.Client.Components
             }
         }
 
+        private string CountryCodeOf(int countryId) => _countryList.FirstOrDefault(c => c.CountryId == countryId)?.CountryCode ?? "0";
+
+        private int CountryIdOf(string countryCode) => _countryList.FirstOrDefault(c => c.CountryCode == countryCode)?.CountryId ?? 0;
+
         protected override async Task OnInitializedAsync()
         {
+            Model = StateContainer.RegisterModel;
+            _editContext = new EditContext(Model);
             // This matches only the neutral "ar" culture. A specific culture such as "ar-SA" shows
             // English names.
             _isArabic = CultureInfo.CurrentCulture.Name == "ar" ? true : false;
@@ -187,15 +192,11 @@ namespace CALRIRO.Registration.Web.Client.Components
                 }
             }
              
-            // This runs before Model and _editContext are set, so a render during this await still
-            // sees them unset.
             await JSRuntime.InvokeVoidAsync("methods.phoneCodeReady",phoneCode);
-            Model = StateContainer.RegisterModel;
             // Re-renders whenever shared registration state changes. Dispose removes the handler
             // so a disposed component is not kept alive or re-rendered.
             StateContainer.OnChange += StateHasChanged;
 
-            _editContext = new EditContext(Model);
             base.OnInitialized();
         }
         public void Dispose()

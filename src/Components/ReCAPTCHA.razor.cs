@@ -13,7 +13,7 @@ namespace CALRIRO.Registration.Web.Client.Components
     /// Hosts one reCAPTCHA widget in a div with a per-instance GUID id, so several widgets can
     /// share a page.
     /// </summary>
-    public class ReCAPTCHA:ComponentBase
+    public class ReCAPTCHA:ComponentBase, IDisposable
     {
         [Inject]
         private ReCaptchaContainer ReCaptchaContainer { get; set; }
@@ -27,6 +27,7 @@ namespace CALRIRO.Registration.Web.Client.Components
         public EventCallback OnExpired { get; set; }
         private string UniqueId = Guid.NewGuid().ToString();
         private int WidgetId;
+        private DotNetObjectReference<ReCAPTCHA> _objectReference;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
@@ -40,20 +41,19 @@ namespace CALRIRO.Registration.Web.Client.Components
         {
             // init has to finish before render, so the script is ready when the widget is drawn.
             await JS.InvokeAsync<object>("My.reCAPTCHA.init");
-            // The DotNetObjectReference lets JS call the JSInvokable callbacks below. WidgetId
-            // keeps the handle that GetResponseAsync uses.
-            int id=await JS.InvokeAsync<int>("My.reCAPTCHA.render", DotNetObjectReference.Create(this), UniqueId, SiteKey);
+            // The DotNetObjectReference lets JS call the JSInvokable callbacks below until Dispose.
+            // WidgetId keeps the handle that GetResponseAsync uses.
+            _objectReference = DotNetObjectReference.Create(this);
+            int id=await JS.InvokeAsync<int>("My.reCAPTCHA.render", _objectReference, UniqueId, SiteKey);
             WidgetId = id;
         }
         [JSInvokable]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public void CallbackOnSuccess(string response)
+        public async Task CallbackOnSuccess(string response)
         {
             if (OnSuccess.HasDelegate)
             {
-                // Not awaited, so the container notification and re-render can run before the
-                // parent's handler finishes.
-                OnSuccess.InvokeAsync(response);
+                await OnSuccess.InvokeAsync(response);
             }
             ReCaptchaContainer.NotifyStateChanged();
             StateHasChanged();
@@ -61,11 +61,11 @@ namespace CALRIRO.Registration.Web.Client.Components
 
         [JSInvokable]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public void CallbackOnExpired()
+        public async Task CallbackOnExpired()
         {
             if (OnExpired.HasDelegate)
             {
-                OnExpired.InvokeAsync(null);
+                await OnExpired.InvokeAsync(null);
             }
             ReCaptchaContainer.NotifyStateChanged();
             StateHasChanged();
@@ -78,5 +78,7 @@ namespace CALRIRO.Registration.Web.Client.Components
         /// </summary>
         public ValueTask<string> GetResponseAsync()
                    => JS.InvokeAsync<string>("My.reCAPTCHA.getResponse", WidgetId);
+
+        public void Dispose() => _objectReference?.Dispose();
     }
 }

@@ -33,15 +33,14 @@ namespace CALRIRO.Registration.Web.Client.Helpers
             {
                 return false;
             }
+            iban = iban.Replace(" ", string.Empty);
             if (iban.Length < 4)
             {
                 return false;
             }
             iban = iban.ToUpper();
-            // Any space fails this pattern, so the Replace below never changes anything.
             if (Regex.IsMatch(iban, "^[a-zA-Z0-9]*$"))
             {
-                iban = iban.Replace(" ", string.Empty);
                 // Example: "GB82WEST..." becomes "WEST...GB82".
                 string movedChar = iban.Substring(4, iban.Length - 4) + iban.Substring(0, 4);
 

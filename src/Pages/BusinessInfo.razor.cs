@@ -530,6 +530,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
                 Model.CategoryId = StateContainer.CategoryId;
                 StateContainer.SetCategoryId(Convert.ToInt32(Model.CategoryId));
                 StateContainer.NotifyStateChanged();
+                StateContainer.OnChange -= StateHasChanged;
                 StateContainer.OnChange += StateHasChanged;
                 Navigation.NavigateTo("/bankDetails/" + Code + "/" + Type, false);
             }

@@ -462,6 +462,8 @@ namespace CALRIRO.Registration.Web.Client.Pages
             // CheckAccount calls StateHasChanged from there, so rendering depends on how the
             // Blazor WebAssembly dispatcher handles that single-threaded call.
             checkAccountTimer.Elapsed += async (_, _) => await CheckAccount();
+            // A request still waiting for approval when the page was left is checked again here.
+            checkAccountTimer.Enabled = !StateContainer.IsAuthorziedAccount && !string.IsNullOrEmpty(StateContainer.TransactionId);
 
             _registerVm = StateContainer.RegisterModel;
             _isMobileVerified = StateContainer.IsValidOtp;
@@ -497,7 +499,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
                 _displayTimer = true;
                 _displayRequestOtp = false;
                 StateHasChanged();
-                await StartTimer(newTime);
+                _ = StartTimer(newTime);
             }
             else
             {
@@ -816,10 +818,8 @@ namespace CALRIRO.Registration.Web.Client.Pages
                 _displayRequestOtpErrorMessage = _localizer["SomethingWrong"];
                 _displayRequestOtpError = true;
                 StateHasChanged();
-
+                return;
             }
-            // A failed request leaves isValidOTP false, so the invalid-code message replaces the
-            // generic error and the attempt still counts.
             if (!isValidOTP)
             {
                 _displayRequestOtpErrorMessage = _localizer["InvalidOTPCode"];
@@ -885,14 +885,15 @@ namespace CALRIRO.Registration.Web.Client.Pages
         }
         private async Task Timer()
         {
-            // Counts down one second per delay until zero. The loop is not cancelled on navigation
-            // or disposal.
-            while (TimeLeft > TimeSpan.Zero)
+            // Counts down one second per delay until zero, or until the code is verified. The loop
+            // is not cancelled on navigation or disposal.
+            while (TimeLeft > TimeSpan.Zero && !_isSuccessOtp)
             {
                 await Task.Delay(1000);
                 TimeLeft = TimeLeft.Subtract(new TimeSpan(0, 0, 1));
                 StateHasChanged();
             }
+            if (_isSuccessOtp) return;
             await AfterTime();
             StateHasChanged();
         }
@@ -956,14 +957,14 @@ namespace CALRIRO.Registration.Web.Client.Pages
             StateHasChanged();
         }
         /// <summary>
-        /// This removes StateHasChanged from StateContainer.OnChange. However,
-        /// RefreshServerSideValidation, the timer handler and the extra StateHasChanged
-        /// subscriptions from RegisterSubmit are not removed by this.
+        /// Removes this page's handlers from the containers and stops the approval checks.
         /// </summary>
         public void Dispose()
         {
             StateContainer.OnChange -= StateHasChanged;
+            StateContainer.OnChange -= RefreshServerSideValidation;
             OtpStateContainer.OnChange -= StateHasChanged;
+            checkAccountTimer.Dispose();
         }
         /// <summary>
         /// Runs every check before the recaptcha is verified on the server: business type, data
@@ -990,6 +991,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             // StateContainer.RegisterModel. The assignments below therefore change the shared
             // registration state.
             EditContext editContext = new EditContext(Model);
+            editContext.EnableDataAnnotationsValidation(ServiceProvider);
             editContext.NotifyValidationStateChanged();
 
             // A missing OTP is flagged only outside "SAU", where the national approval replaces
@@ -1039,8 +1041,8 @@ namespace CALRIRO.Registration.Web.Client.Pages
                         StateContainer.ServerErrors.RemoveAll(a => !string.IsNullOrEmpty(a.Name));
                     }
                     StateHasChanged();
-                    // Each pass through this method adds StateHasChanged to OnChange again without
-                    // removing it. Repeated submits therefore stack up the same handler.
+                    // The handler is taken off before it is added, so repeated submits keep one.
+                    StateContainer.OnChange -= StateHasChanged;
                     StateContainer.OnChange += StateHasChanged;
                 }
                 else
@@ -1057,6 +1059,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
                     StateContainer.ServerErrors.RemoveAll(a => !string.IsNullOrEmpty(a.Name));
                 }
                 StateHasChanged();
+                StateContainer.OnChange -= StateHasChanged;
                 StateContainer.OnChange += StateHasChanged;
             }
             var response = await ReCaptchaContainer.reCAPTCHAComponent.GetResponseAsync();
@@ -1065,12 +1068,14 @@ namespace CALRIRO.Registration.Web.Client.Pages
             {
                 ReCaptchaContainer.SetModel(ReCaptchaContainer.ValidreCaptcha, response, ReCaptchaContainer.ServerVerification);
                 StateHasChanged();
+                StateContainer.OnChange -= StateHasChanged;
                 StateContainer.OnChange += StateHasChanged;
                 var recaptchaResponse = await Http.PostAsJsonAsync("/ReCaptcha/Post", new ReCaptchaAPIArgs
                 {
                     ReCaptchaResponse = response
                 });
                 StateHasChanged();
+                StateContainer.OnChange -= StateHasChanged;
                 StateContainer.OnChange += StateHasChanged;
                 // A recaptcha rejected by the server stops the submission and re-enables Finish.
                 if (recaptchaResponse.StatusCode != HttpStatusCode.OK)
@@ -1084,6 +1089,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
                 {
                     await JSRuntime.InvokeVoidAsync("methods.removeReCaptchaValidationBorderError");
                     StateHasChanged();
+                    StateContainer.OnChange -= StateHasChanged;
                     StateContainer.OnChange += StateHasChanged;
                 }
 
@@ -1121,6 +1127,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
                         _isServerErrors = true;
                         _serverErrors = StateContainer.ServerErrors;
                         StateHasChanged();
+                        StateContainer.OnChange -= StateHasChanged;
                         StateContainer.OnChange += StateHasChanged;
                         return;
                     }
@@ -1154,9 +1161,11 @@ namespace CALRIRO.Registration.Web.Client.Pages
             StateContainer.SetLastTimeLeft(TimeLeft);
             StateContainer.NotifyStateChanged();
 
-            // The second NavigateTo, for "back", replaces the first, so "back" leads to loginInfo
-            // and any other action leads to bankDetails.
-            Navigation.NavigateTo("/bankDetails/" + Code + "/" + Type, forceLoad: false);
+            // "back" leads to loginInfo and any other action leads to bankDetails.
+            if (action != "back")
+            {
+                Navigation.NavigateTo("/bankDetails/" + Code + "/" + Type, forceLoad: false);
+            }
             if (action == "back")
             {
                 Navigation.NavigateTo("/loginInfo/" + Code + "/" + Type, forceLoad: false);
@@ -1172,6 +1181,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
         [Inject] private ReCaptchaContainer ReCaptchaContainer { get; set; }
         [Inject] private IJSRuntime JSRuntime { get; set; }
         [Inject] private RegisterStateContainer StateContainer { get; set; }
+        [Inject] private IServiceProvider ServiceProvider { get; set; }
         private bool otpIsEnabled { get; set; }
 
         private string personId = string.Empty;

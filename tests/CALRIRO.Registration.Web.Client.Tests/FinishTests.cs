@@ -27,7 +27,17 @@ namespace CALRIRO.Registration.Web.Client.Tests
             JSInterop.Setup<string>("methods.getSelectedUserPhoneCountry").SetResult("+965");
             JSInterop.Setup<string>("encryptText", _ => true).SetResult("sealed-token");
             JSInterop.Setup<string>("My.reCAPTCHA.getResponse", _ => true).SetResult("captcha-token");
-            State.RegisterModel.PhoneNumber = "66612345";
+            var model = State.RegisterModel;
+            model.BrandNameEn = "Shop";
+            model.BrandNameAr = "متجر";
+            model.WorkPhoneNumber = "55512345";
+            model.AccountHolderName = "Shop Co";
+            model.AccountNumber = "123456789";
+            model.Iban = "KW81CBKU0000000000001234560101";
+            model.FullName = "Sara Ali";
+            model.Email = "sara@shop.test";
+            model.Password = model.ConfirmPassword = "Strong#Pass1";
+            model.PhoneNumber = "66612345";
         }
 
         private IRenderedComponent<Finish> RenderFinish(string code) =>
@@ -83,6 +93,28 @@ namespace CALRIRO.Registration.Web.Client.Tests
         }
 
         [Fact]
+        public async Task Otp_AResumedCountdownLeavesThePageLiveAndStopsOnceTheCodeIsVerified()
+        {
+            // Back on the page with 2 s left of a code sent before.
+            State.SetPhoneNumber("66612345");
+            State.SetTimerIsExpired(false);
+            State.SetFinishTime();
+            State.SetLastTimeLeft(TimeSpan.FromSeconds(2));
+            Server.On("POST Register/ValidateOtp", true);
+            var cut = RenderFinish("KWT");
+
+            State.SetErrors(new List<ValidationError> { new ValidationError { Name = "Email", Error = "This email is already registered." } });
+            Assert.Equal("This email is already registered.", cut.Find(".summery li").TextContent);
+
+            cut.Find("input.otp-text").Input("123456");
+            cut.WaitForAssertion(() => Assert.Contains("Mobile number verified", cut.Markup));
+            await Task.Delay(TimeSpan.FromSeconds(4));
+            Assert.Contains("Mobile number verified", cut.Markup);
+            Assert.DoesNotContain("The code has expired", cut.Markup);
+            Assert.Empty(cut.FindAll("button.otp-btn"));
+        }
+
+        [Fact]
         public void NationalApp_ShowsTheNumberThenApprovalEnablesFinish()
         {
             State.SetPersonId("1012345678");
@@ -98,6 +130,28 @@ namespace CALRIRO.Registration.Web.Client.Tests
             Assert.False(cut.Find("#neb").HasAttribute("disabled"));
             Assert.Equal("\"1012345678\"", Server.Requests.Single(r => r.Route == "POST Register/Authorize").Body);
             Assert.Equal("1012345678", Body<CheckAccountRequest>(Server.Requests.First(r => r.Route == "POST Register/CheckAccount").Body).PersonalId);
+        }
+
+        [Fact]
+        public async Task NationalApp_LeavingThePageStopsTheChecksAndComingBackResumesThem()
+        {
+            State.SetPersonId("1012345678");
+            var approved = false;
+            Server.On("POST Register/Authorize", new AuthSuccessResponse { Random = "42", TransId = "t-1" });
+            Server.On("POST Register/CheckAccount", _ => new CheckAccountResponse { IsSuccess = approved });
+            var cut = RenderFinish("SAU");
+            cut.Find("button.otp-btn").Click();
+            cut.WaitForAssertion(() => Assert.Contains("POST Register/CheckAccount", Server.Called));
+
+            await DisposeComponentsAsync();
+            var checks = Server.Called.Count(r => r == "POST Register/CheckAccount");
+            await Task.Delay(1000);
+            Assert.Equal(checks, Server.Called.Count(r => r == "POST Register/CheckAccount"));
+
+            approved = true;
+            cut = RenderFinish("SAU");
+            cut.WaitForAssertion(() => Assert.Contains("Approved in the national identity app", cut.Markup), TimeSpan.FromSeconds(5));
+            Assert.False(cut.Find("#neb").HasAttribute("disabled"));
         }
 
         [Fact]
@@ -134,6 +188,19 @@ namespace CALRIRO.Registration.Web.Client.Tests
 
             Assert.Contains("Please accept the terms and conditions", cut.Markup);
             Assert.DoesNotContain(Server.Called, r => r.StartsWith("POST"));
+        }
+
+        [Fact]
+        public void Submit_AnIncompleteRegistrationPostsNothing()
+        {
+            State.RegisterModel.Iban = null;
+            var cut = ReadyToSubmit("KWT");
+            cut.Find("#terms-chkBox").Change(true);
+
+            cut.Find("#neb").Click();
+
+            Assert.DoesNotContain(Server.Called, r => r.StartsWith("POST"));
+            Assert.False(cut.Find("#neb").HasAttribute("disabled"));
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace CALRIRO.Registration.Web.Client.Tests
         [InlineData("GB82WEST12345698765433", false)]
         [InlineData("gb82west12345698765432", true)]
         [InlineData("GB8", false)]
-        [InlineData("GB82 WEST 1234 5698 7654 32", false)]
+        [InlineData("GB82 WEST 1234 5698 7654 32", true)]
         public void IsIbanValid_ChecksTheMod97Rule(string iban, bool valid)
         {
             Assert.Equal(valid, Helper.IsIbanValid(iban));

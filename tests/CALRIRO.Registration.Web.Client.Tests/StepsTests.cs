@@ -1,6 +1,7 @@
 using Bunit;
 using CALRIRO.Registration.Models.Dto;
 using CALRIRO.Registration.Models.ViewModels;
+using CALRIRO.Registration.Web.Client.Components;
 using CALRIRO.Registration.Web.Client.Pages;
 using Radzen;
 using Radzen.Blazor;
@@ -142,12 +143,26 @@ namespace CALRIRO.Registration.Web.Client.Tests
         public void LoginInfo_GoodFormGoesToFinish()
         {
             var cut = FillLoginInfo("KWT", "Strong#Pass1");
+            cut.Find("select[name='options']").Change("+966");
 
             cut.Find("button.next-btn").Click();
 
             Assert.Equal("http://localhost/finish/KWT/corporateBusiness", Navigation.Uri);
             Assert.Equal("66612345", State.RegisterModel.PhoneNumber);
+            Assert.Equal(2, State.RegisterModel.PhoneCountryId);
+            Assert.Equal("+966", cut.Find("select[name='options']").GetAttribute("value"));
             JSInterop.VerifyInvoke("methods.phoneCodeReady");
+        }
+
+        [Fact]
+        public void PhoneCode_WorkNumberFormRendersWhileTheCountriesLoad()
+        {
+            // Never answered, so initialisation waits here while the component renders.
+            JSInterop.SetupVoid("methods.phoneCodeReady", _ => true);
+
+            var cut = Render<PhoneCode>(p => p.Add(c => c.Code, "KWT").Add(c => c.IsPhoneWork, true));
+
+            Assert.NotNull(cut.Find("form #phone"));
         }
 
         [Fact]
