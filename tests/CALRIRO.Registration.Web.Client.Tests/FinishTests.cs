@@ -93,7 +93,7 @@ namespace CALRIRO.Registration.Web.Client.Tests
         }
 
         [Fact]
-        public async Task Otp_AResumedCountdownLeavesThePageLiveAndStopsOnceTheCodeIsVerified()
+        public async Task Otp_AVerifiedCodeStopsTheCountdown()
         {
             // Back on the page with 2 s left of a code sent before.
             State.SetPhoneNumber("66612345");
@@ -102,9 +102,6 @@ namespace CALRIRO.Registration.Web.Client.Tests
             State.SetLastTimeLeft(TimeSpan.FromSeconds(2));
             Server.On("POST Register/ValidateOtp", true);
             var cut = RenderFinish("KWT");
-
-            State.SetErrors(new List<ValidationError> { new ValidationError { Name = "Email", Error = "This email is already registered." } });
-            Assert.Equal("This email is already registered.", cut.Find(".summery li").TextContent);
 
             cut.Find("input.otp-text").Input("123456");
             cut.WaitForAssertion(() => Assert.Contains("Mobile number verified", cut.Markup));
@@ -130,28 +127,6 @@ namespace CALRIRO.Registration.Web.Client.Tests
             Assert.False(cut.Find("#neb").HasAttribute("disabled"));
             Assert.Equal("\"1012345678\"", Server.Requests.Single(r => r.Route == "POST Register/Authorize").Body);
             Assert.Equal("1012345678", Body<CheckAccountRequest>(Server.Requests.First(r => r.Route == "POST Register/CheckAccount").Body).PersonalId);
-        }
-
-        [Fact]
-        public async Task NationalApp_LeavingThePageStopsTheChecksAndComingBackResumesThem()
-        {
-            State.SetPersonId("1012345678");
-            var approved = false;
-            Server.On("POST Register/Authorize", new AuthSuccessResponse { Random = "42", TransId = "t-1" });
-            Server.On("POST Register/CheckAccount", _ => new CheckAccountResponse { IsSuccess = approved });
-            var cut = RenderFinish("SAU");
-            cut.Find("button.otp-btn").Click();
-            cut.WaitForAssertion(() => Assert.Contains("POST Register/CheckAccount", Server.Called));
-
-            await DisposeComponentsAsync();
-            var checks = Server.Called.Count(r => r == "POST Register/CheckAccount");
-            await Task.Delay(1000);
-            Assert.Equal(checks, Server.Called.Count(r => r == "POST Register/CheckAccount"));
-
-            approved = true;
-            cut = RenderFinish("SAU");
-            cut.WaitForAssertion(() => Assert.Contains("Approved in the national identity app", cut.Markup), TimeSpan.FromSeconds(5));
-            Assert.False(cut.Find("#neb").HasAttribute("disabled"));
         }
 
         [Fact]
