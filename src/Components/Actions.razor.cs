@@ -170,7 +170,7 @@ namespace CALRIRO.Registration.Web.Client.Components
                     {
                         // Only HttpRequestException is handled here. The alert shows its raw
                         // message to the user.
-                        await JSRuntime.InvokeAsync<object>("alert", new object[] { hre.Message });
+                        await JSRuntime.InvokeAsync<object>("alert", hre.Message);
                         ReCaptchaContainer.SetModel(ReCaptchaContainer.ValidreCaptcha, response, ReCaptchaContainer.ServerVerification);
                         StateHasChanged();
                     }

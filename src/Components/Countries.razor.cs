@@ -26,7 +26,7 @@ namespace CALRIRO.Registration.Web.Client.Components
         {
             // The match is exact, so only the neutral "ar" culture counts as Arabic, and "ar-SA"
             // would not.
-            _isArabic = CultureInfo.CurrentCulture.Name == "ar" ? true : false;
+            _isArabic = CultureInfo.CurrentCulture.Name == "ar";
             // Portal/GetAsync supplies the country list. A null response would replace the empty
             // list and break the Any() call in the markup.
             List<PortalVm> result = await Http.GetFromJsonAsync<List<PortalVm>>("Portal/GetAsync");

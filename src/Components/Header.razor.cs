@@ -22,7 +22,7 @@ namespace CALRIRO.Registration.Web.Client.Components
         };
         protected override void OnInitialized()
         {
-            _isArabic = CultureInfo.CurrentCulture.Name == "ar" ? true : false;
+            _isArabic = CultureInfo.CurrentCulture.Name == "ar";
             base.OnInitialized();
         }
 
@@ -37,7 +37,7 @@ namespace CALRIRO.Registration.Web.Client.Components
             {
                 ((IJSInProcessRuntime)JSRuntime).InvokeVoid("blazorCulture.set", selectedLang);
                 // This line only matters until the forced reload rebuilds the component.
-                _isArabic = selectedLang == "ar" ? true : false;
+                _isArabic = selectedLang == "ar";
                 StateHasChanged();
                 NavigationManager.NavigateTo("/", true);
             }

@@ -170,7 +170,7 @@ namespace CALRIRO.Registration.Web.Client.Components
             _editContext = new EditContext(Model);
             // This matches only the neutral "ar" culture. A specific culture such as "ar-SA" shows
             // English names.
-            _isArabic = CultureInfo.CurrentCulture.Name == "ar" ? true : false;
+            _isArabic = CultureInfo.CurrentCulture.Name == "ar";
             // Code is passed to the server as the filter. If the response is a JSON null,
             // _countryList becomes null and the option loop throws.
             _countryList = await Http.GetFromJsonAsync<List<CountryVm>>($"Country/GetAsync?CountryCode={Code}");

@@ -13,7 +13,6 @@ using Radzen;
 using Radzen.Blazor;
 using Tooltip = CALRIRO.Registration.Web.Client.Components.Tooltip;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
@@ -105,8 +104,8 @@ namespace CALRIRO.Registration.Web.Client.Pages
             builder.AddAttribute(5, "class", "row");
 
             builder.OpenComponent<SidePage>(6);
-            builder.AddAttribute(7, "Title", (string)Localizer["SidePage2Title"]);
-            builder.AddAttribute(8, "Details", (string)Localizer["SidePage2Text"]);
+            builder.AddAttribute(7, "Title", Localizer["SidePage2Title"]);
+            builder.AddAttribute(8, "Details", Localizer["SidePage2Text"]);
             builder.AddAttribute(9, "ImageUrl", "images/collect.png");
             builder.AddAttribute(10, "ImageClass", "new_img");
             builder.AddAttribute(11, "DivClass", "page-fifteen-left-content");
@@ -131,14 +130,14 @@ namespace CALRIRO.Registration.Web.Client.Pages
             if (isCorporate)
             {
                 builder.OpenElement(23, "h2");
-                builder.AddContent(24, (string)Localizer["CompanyInfo"]);
+                builder.AddContent(24, Localizer["CompanyInfo"]);
                 builder.CloseElement();
 
                 builder.OpenElement(25, "div");
                 builder.AddAttribute(26, "class", "form-group row optional-div");
                 builder.OpenElement(27, "label");
                 builder.AddAttribute(28, "class", "col-sm-5 col-form-label");
-                builder.AddContent(29, (string)Localizer["CompanyName"]);
+                builder.AddContent(29, Localizer["CompanyName"]);
                 builder.CloseElement();
                 builder.OpenElement(30, "div");
                 builder.AddAttribute(31, "class", "col-sm-7");
@@ -150,7 +149,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             else
             {
                 builder.OpenElement(34, "h2");
-                builder.AddContent(35, (string)Localizer["HomeInfo"]);
+                builder.AddContent(35, Localizer["HomeInfo"]);
                 builder.CloseElement();
             }
 
@@ -158,13 +157,13 @@ namespace CALRIRO.Registration.Web.Client.Pages
             builder.AddAttribute(37, "class", "form-group row");
             builder.OpenElement(38, "label");
             builder.AddAttribute(39, "class", "col-sm-5 col-form-label required-label1");
-            builder.AddContent(40, (string)Localizer[isCorporate ? "BrandNameEn_c" : "BrandNameEn_b"]);
+            builder.AddContent(40, Localizer[isCorporate ? "BrandNameEn_c" : "BrandNameEn_b"]);
             builder.CloseElement();
             builder.OpenElement(41, "div");
             builder.AddAttribute(42, "class", "col-sm-7");
             AddInputText(builder, 43, "form-control required", "", null, Model.BrandNameEn, value => Model.BrandNameEn = value, () => Model.BrandNameEn);
             builder.OpenElement(44, "span");
-            builder.AddContent(45, (string)Localizer["Required"]);
+            builder.AddContent(45, Localizer["Required"]);
             builder.CloseElement();
             AddValidationMessage(builder, 46, () => Model.BrandNameEn);
             builder.CloseElement();
@@ -174,13 +173,13 @@ namespace CALRIRO.Registration.Web.Client.Pages
             builder.AddAttribute(48, "class", "form-group row");
             builder.OpenElement(49, "label");
             builder.AddAttribute(50, "class", "col-sm-5 col-form-label required-label1");
-            builder.AddContent(51, (string)Localizer[isCorporate ? "BrandNameAr_c" : "BrandNameAr_b"]);
+            builder.AddContent(51, Localizer[isCorporate ? "BrandNameAr_c" : "BrandNameAr_b"]);
             builder.CloseElement();
             builder.OpenElement(52, "div");
             builder.AddAttribute(53, "class", "col-sm-7");
             AddInputText(builder, 54, "form-control", "", null, Model.BrandNameAr, value => Model.BrandNameAr = value, () => Model.BrandNameAr);
             builder.OpenElement(55, "span");
-            builder.AddContent(56, (string)Localizer["Required"]);
+            builder.AddContent(56, Localizer["Required"]);
             builder.CloseElement();
             AddValidationMessage(builder, 57, () => Model.BrandNameAr);
             builder.CloseElement();
@@ -224,7 +223,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             builder.AddMarkupContent(82, "<br>");
             builder.OpenElement(83, "span");
             builder.AddAttribute(84, "class", "ddl-span-validation");
-            builder.AddContent(85, (string)Localizer["Required"]);
+            builder.AddContent(85, Localizer["Required"]);
             builder.CloseElement();
             AddValidationMessage(builder, 86, () => Model.WorkPhoneNumber);
             builder.CloseElement();
@@ -245,7 +244,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             builder.AddAttribute(95, "class", "form-group row");
             builder.OpenElement(96, "label");
             builder.AddAttribute(97, "class", "col-sm-5 col-form-label required-label1");
-            builder.AddContent(98, (string)Localizer["Categories"]);
+            builder.AddContent(98, Localizer["Categories"]);
             builder.CloseElement();
             builder.OpenElement(99, "div");
             builder.AddAttribute(100, "class", "col-sm-7");
@@ -258,12 +257,12 @@ namespace CALRIRO.Registration.Web.Client.Pages
                 card.AddAttribute(1, "AllowVirtualization", true);
                 card.AddAttribute(2, "AllowClear", true);
                 card.AddAttribute(3, "Class", "w-100 custom_categories categories-select");
-                card.AddAttribute(4, "Placeholder", (string)Localizer["Select"]);
+                card.AddAttribute(4, "Placeholder", Localizer["Select"]);
                 card.AddAttribute(5, "LoadData", EventCallback.Factory.Create<LoadDataArgs>(this, LoadData));
                 card.AddAttribute(6, "AllowFiltering", true);
                 card.AddAttribute(7, "FilterOperator", StringFilterOperator.StartsWith);
                 card.AddAttribute(8, "Count", count);
-                card.AddAttribute(9, "Data", (IEnumerable)custom_categories);
+                card.AddAttribute(9, "Data", custom_categories);
                 card.AddAttribute(10, "TextProperty", "Text");
                 card.AddAttribute(11, "ValueProperty", "Value");
                 card.AddAttribute(12, "Change", EventCallback.Factory.Create<object>(this, args => OnChange(args, "DropDown with custom filtering")));
@@ -271,7 +270,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             }));
             builder.CloseComponent();
             builder.OpenElement(103, "span");
-            builder.AddContent(104, (string)Localizer["Required"]);
+            builder.AddContent(104, Localizer["Required"]);
             builder.CloseElement();
             builder.CloseElement();
             builder.CloseElement();
@@ -288,13 +287,13 @@ namespace CALRIRO.Registration.Web.Client.Pages
             // Both buttons are submit buttons inside the form, and the click handler decides the
             // direction.
             builder.AddAttribute(113, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => NextBackAction("back")));
-            builder.AddContent(114, (string)Localizer["BackBtn"]);
+            builder.AddContent(114, Localizer["BackBtn"]);
             builder.CloseElement();
             builder.OpenElement(115, "button");
             builder.AddAttribute(116, "class", "next-btn");
             builder.AddAttribute(117, "type", "submit");
             builder.AddAttribute(118, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => NextBackAction("next")));
-            builder.AddContent(119, (string)Localizer["NextlBtn"]);
+            builder.AddContent(119, Localizer["NextlBtn"]);
             builder.CloseElement();
             builder.CloseElement();
             builder.CloseElement();
@@ -342,10 +341,10 @@ namespace CALRIRO.Registration.Web.Client.Pages
         {
             builder.OpenElement(sequence, "label");
             builder.AddAttribute(0, "class", cssClass);
-            builder.AddContent(1, (string)Localizer[textKey]);
+            builder.AddContent(1, Localizer[textKey]);
             builder.AddContent(2, " ");
             builder.OpenComponent<Tooltip>(3);
-            builder.AddAttribute(4, "Text", (string)Localizer["WorkNumber_hint"]);
+            builder.AddAttribute(4, "Text", Localizer["WorkNumber_hint"]);
             builder.AddAttribute(5, "ChildContent", (RenderFragment)(icon => icon.AddMarkupContent(0, "<i class=\"far fa-question-circle\"></i>")));
             builder.CloseComponent();
             builder.CloseElement();
@@ -399,7 +398,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             // Only the exact culture name "ar" counts as Arabic, so a regional name such as
             // "ar-SA" does not. This flag picks country names and is sent with the category
             // request.
-            _isArabic = System.Globalization.CultureInfo.CurrentCulture.Name == "ar" ? true : false;
+            _isArabic = System.Globalization.CultureInfo.CurrentCulture.Name == "ar";
 
             // forceLoad true makes the browser load the not-found page from the server, bypassing
             // client-side routing.
@@ -528,7 +527,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
                 // Copies the id that OnChange stored in the state container back into the model
                 // before moving on.
                 Model.CategoryId = StateContainer.CategoryId;
-                StateContainer.SetCategoryId(Convert.ToInt32(Model.CategoryId));
+                StateContainer.SetCategoryId(Model.CategoryId);
                 StateContainer.NotifyStateChanged();
                 StateContainer.OnChange -= StateHasChanged;
                 StateContainer.OnChange += StateHasChanged;

@@ -119,7 +119,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
 
             // The browser call is not awaited, so initialization continues without waiting for it.
             // The page must define methods.removePromoCode.
-            JSRuntime.InvokeVoidAsync("methods.removePromoCode", new object[] { });
+            JSRuntime.InvokeVoidAsync("methods.removePromoCode");
 
             // A new RegisterVm discards the stored registration. It is replaced before
             // NotifyStateChanged so that subscribers re-render against the cleared model.

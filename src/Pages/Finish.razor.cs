@@ -406,7 +406,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             }
             // For "SAU" the Finish button stays disabled until the national identity app approves
             // this PersonId. A stored approval for a different PersonId is discarded first.
-            if ((Code == "SAU"))
+            if (Code == "SAU")
             {
                 IsDisabledFinishBtn = true;
                 if (StateContainer.AuthorizedPersonId != StateContainer.PersonId)
@@ -449,8 +449,8 @@ namespace CALRIRO.Registration.Web.Client.Pages
 
             // Both values are parsed with no fallback. A missing or non-numeric configuration
             // entry throws here and stops the page from initialising.
-            checkAccountMaxNumbers = int.Parse(Config["NafathService:CheckAccountMaxNumbers"].ToString());
-            interval = double.Parse(Config["NafathService:CheckAccountInterval"].ToString());
+            checkAccountMaxNumbers = int.Parse(Config["NafathService:CheckAccountMaxNumbers"]);
+            interval = double.Parse(Config["NafathService:CheckAccountInterval"]);
 
             // The timer is created at field initialisation and can be replaced above when the
             // person changed. The interval and Elapsed handler must be set after that replacement,
@@ -649,7 +649,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             // For "SAU" an empty phone number is ignored silently. The button stays disabled.
             if (string.IsNullOrEmpty(GetUserPhoneNumber()))
             {
-                if ((Code != "SAU"))
+                if (Code != "SAU")
                 {
                     _displayRequestOtpErrorMessage = _localizer["EnterMobileNumber"];
                     _displayRequestOtpError = true;

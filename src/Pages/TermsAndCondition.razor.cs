@@ -9,7 +9,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
         protected override void OnInitialized()
         {
             // Exact match on the neutral "ar" only; regional names like "ar-SA" show English.
-            _isArabic = System.Globalization.CultureInfo.CurrentCulture.Name == "ar" ? true : false;
+            _isArabic = System.Globalization.CultureInfo.CurrentCulture.Name == "ar";
             base.OnInitialized();
         }
     }
