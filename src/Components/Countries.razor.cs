@@ -29,8 +29,7 @@ namespace CALRIRO.Registration.Web.Client.Components
             _isArabic = CultureInfo.CurrentCulture.Name == "ar";
             // Portal/GetAsync supplies the country list. A null response would replace the empty
             // list and break the Any() call in the markup.
-            List<PortalVm> result = await Http.GetFromJsonAsync<List<PortalVm>>("Portal/GetAsync");
-            this._portalList = result;
+            _portalList = await Http.GetFromJsonAsync<List<PortalVm>>("Portal/GetAsync");
             StateContainer.NotifyStateChanged();
             StateHasChanged();
             base.OnInitialized();

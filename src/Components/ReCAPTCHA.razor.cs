@@ -44,8 +44,7 @@ namespace CALRIRO.Registration.Web.Client.Components
             // The DotNetObjectReference lets JS call the JSInvokable callbacks below until Dispose.
             // WidgetId keeps the handle that GetResponseAsync uses.
             _objectReference = DotNetObjectReference.Create(this);
-            int id=await JS.InvokeAsync<int>("My.reCAPTCHA.render", _objectReference, UniqueId, SiteKey);
-            WidgetId = id;
+            WidgetId = await JS.InvokeAsync<int>("My.reCAPTCHA.render", _objectReference, UniqueId, SiteKey);
         }
         [JSInvokable]
         [EditorBrowsable(EditorBrowsableState.Never)]

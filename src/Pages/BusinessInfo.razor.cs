@@ -417,8 +417,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             _countryList = await Http.GetFromJsonAsync<List<CountryVm>>("Country/GetAsync?CountryCode=" + Code);
             _categories = await Http.GetFromJsonAsync<List<ItemApi>>($"Category/GetAsync?CountryCode={Code}&isRTL={_isArabic}");
 
-            var getSelectedCountryCode = await JSRuntime.InvokeAsync<string>("methods.getSelectedWorkPhoneCountry");
-            selectedCountryCode = getSelectedCountryCode;
+            selectedCountryCode = await JSRuntime.InvokeAsync<string>("methods.getSelectedWorkPhoneCountry");
             if (!String.IsNullOrEmpty(selectedCountryCode) && selectedCountryCode != "0")
             {
                 // FirstOrDefault returns null when no country has this code, and reading CountryId
@@ -471,8 +470,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
                 // Because the select is not bound, the current country is fetched from the script
                 // here. Empty or "0" means nothing was picked, and the first country in the list
                 // is used instead.
-                var getSelectedCountryCode = await JSRuntime.InvokeAsync<string>("methods.getSelectedWorkPhoneCountry");
-                var selectedCountryCode = getSelectedCountryCode;
+                var selectedCountryCode = await JSRuntime.InvokeAsync<string>("methods.getSelectedWorkPhoneCountry");
 
                 // The script reports what the dropdown shows. When that is empty, the stored
                 // category is reset to 0 so a cleared choice cannot pass the check below.

@@ -490,9 +490,8 @@ namespace CALRIRO.Registration.Web.Client.Pages
             {
                 _displayTimer = false;
                 StateHasChanged();
-                string finishTime = StateContainer.FinishTime;
                 DateTime current = DateTime.Parse(StateContainer.GetCurrentTime());
-                DateTime finish = DateTime.Parse(finishTime);
+                DateTime finish = DateTime.Parse(StateContainer.FinishTime);
                 TimeSpan elapsed = current.Subtract(finish);
                 var newTime = StateContainer.LastTimeLeft.Subtract(elapsed);
 
@@ -708,10 +707,9 @@ namespace CALRIRO.Registration.Web.Client.Pages
                         _displayRequestOtp = false;
                         _displayTimer = true;
                         // The countdown shown for a freshly sent code starts at 4:59.
-                        var _timeLeft = new TimeSpan(0, 4, 59);
                         // StartTimer only returns after the countdown ends, so the lines below run
                         // when the timer expires, not when the code is sent.
-                        await Task.Run(() => StartTimer(_timeLeft));
+                        await Task.Run(() => StartTimer(new TimeSpan(0, 4, 59)));
                         IsDisabledSendOtpBtn = false;
                         StateHasChanged();
                     }
@@ -726,7 +724,6 @@ namespace CALRIRO.Registration.Web.Client.Pages
             // message, longer input shows the invalid-code error.
             if (!string.IsNullOrWhiteSpace(_otpCode) && _otpCode.Length == 4)
             {
-                var otp = _otpCode;
                 // Drops the first character of the number sent to the server.
                 var mobileNo = _phoneNumberWithCode.Substring(1); // remove the first digit
 
@@ -734,7 +731,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
                     new ConfirmOtpData()
                     {
                         Tcn = StateContainer.Tcn,
-                        Otp = otp,
+                        Otp = _otpCode,
                         MobileNumber = mobileNo,
                         PersonId = Model.NationalId
                     })).Content;
@@ -878,8 +875,6 @@ namespace CALRIRO.Registration.Web.Client.Pages
             // Days and milliseconds in the duration are dropped.
             TimeLeft = new TimeSpan(duration.Hours, duration.Minutes, duration.Seconds);
 
-
-            Task.Delay(1000);
             await Timer();
 
         }
@@ -908,7 +903,6 @@ namespace CALRIRO.Registration.Web.Client.Pages
             IsDisabledSendOtpBtn = false;
             StateHasChanged();
             await SetOtpContainer("");
-            await Task.CompletedTask;
         }
 
         private async Task SetOtpContainer(string otpCode)
@@ -944,7 +938,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
             // once shown the server error list stays visible.
             if (StateContainer.ServerErrors.Any())
             {
-                if (string.IsNullOrEmpty(StateContainer.RegisterModel.Iban) || string.IsNullOrWhiteSpace(StateContainer.RegisterModel.Iban))
+                if (string.IsNullOrWhiteSpace(StateContainer.RegisterModel.Iban))
                 {
                     if (StateContainer.ServerErrors.FirstOrDefault(a => a.Name == "Iban") != null)
                     {
