@@ -120,23 +120,23 @@ namespace CALRIRO.Registration.Web.Client.Components
                         StateContainer.OnChange += StateHasChanged;
                         // The token is checked on the server first. The registration post is sent
                         // only after that check returns 200.
-                        var responseH = await Http.PostAsJsonAsync("/ReCaptcha/Post", new ReCaptchaAPIArgs() { ReCaptchaResponse = response });
+                        var recaptchaResponse = await Http.PostAsJsonAsync("/ReCaptcha/Post", new ReCaptchaAPIArgs() { ReCaptchaResponse = response });
                         StateHasChanged();
                         StateContainer.OnChange -= StateHasChanged;
                         StateContainer.OnChange += StateHasChanged;
-                        if (responseH.StatusCode == System.Net.HttpStatusCode.OK)
+                        if (recaptchaResponse.StatusCode == System.Net.HttpStatusCode.OK)
                         {
                             var content = new StringContent(JsonConvert.SerializeObject(editContext.Model), Encoding.UTF8, "application/json");
                             // Code is added to the query string as it is, without encoding. A null
                             // Code sends an empty countryCode.
-                            var response1 = await Http.PostAsync("Register/PostAsync?countryCode=" + Code, content);
-                            if (response1.StatusCode == System.Net.HttpStatusCode.OK)
+                            var registerResponse = await Http.PostAsync("Register/PostAsync?countryCode=" + Code, content);
+                            if (registerResponse.StatusCode == System.Net.HttpStatusCode.OK)
                             {
                                 // Only server errors with a non-empty Name are cleared. Errors
                                 // with an empty Name survive a successful post.
                                 if (StateContainer != null && StateContainer.ServerErrors.Any())
                                     StateContainer.ServerErrors.RemoveAll(a => !string.IsNullOrEmpty(a.Name));
-                                var result = await response1.Content.ReadFromJsonAsync<GenericResponse<CALRIRO.Registration.Models.Models.SystemUser>>();
+                                var result = await registerResponse.Content.ReadFromJsonAsync<GenericResponse<CALRIRO.Registration.Models.Models.SystemUser>>();
                                 if (result.IsSuccess)
                                 {
                                     Navigation.NavigateTo("/done/" + Code, false);

@@ -42,11 +42,11 @@ namespace CALRIRO.Registration.Web.Client.Helpers
             if (Regex.IsMatch(iban, "^[a-zA-Z0-9]*$"))
             {
                 // Example: "GB82WEST..." becomes "WEST...GB82".
-                string movedChar = iban.Substring(4, iban.Length - 4) + iban.Substring(0, 4);
+                string rearrangedIban = iban.Substring(4, iban.Length - 4) + iban.Substring(0, 4);
 
                 // Convert Char to numeric
                 var sb = new StringBuilder();
-                foreach (var x in movedChar)
+                foreach (var x in rearrangedIban)
                 {
                     int value;
                     if (Char.IsLetter(x))
@@ -61,19 +61,19 @@ namespace CALRIRO.Registration.Web.Client.Helpers
                     sb.Append(value);
                 }
 
-                var NumString = sb.ToString();
+                var numericIban = sb.ToString();
                 // The remainder is folded one digit at a time so a long number never overflows an
                 // int; it stays below 97, so the running value never passes 979.
-                var FirstDigit = int.Parse(NumString.Substring(0, 1));
-                // Process First Digit
-                for (var i = 1; i < NumString.Length; i++)
+                var remainder = int.Parse(numericIban.Substring(0, 1));
+                // Fold in the remaining digits
+                for (var i = 1; i < numericIban.Length; i++)
                 {
-                    var LastDigit = int.Parse(NumString.Substring(i, 1));
-                    FirstDigit *= 10;
-                    FirstDigit = FirstDigit + LastDigit;
-                    FirstDigit %= 97;
+                    var digit = int.Parse(numericIban.Substring(i, 1));
+                    remainder *= 10;
+                    remainder = remainder + digit;
+                    remainder %= 97;
                 }
-                return FirstDigit == 1;
+                return remainder == 1;
             }
 
             return false;

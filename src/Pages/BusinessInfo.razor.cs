@@ -474,8 +474,8 @@ namespace CALRIRO.Registration.Web.Client.Pages
 
                 // The script reports what the dropdown shows. When that is empty, the stored
                 // category is reset to 0 so a cleared choice cannot pass the check below.
-                var strselectedCategory = await JSRuntime.InvokeAsync<string>("methods.getSelectedCategory");
-                if (string.IsNullOrEmpty(strselectedCategory))
+                var selectedCategory = await JSRuntime.InvokeAsync<string>("methods.getSelectedCategory");
+                if (string.IsNullOrEmpty(selectedCategory))
                 {
                     StateContainer.RegisterModel.CategoryId = 0;
                 }
@@ -494,7 +494,7 @@ namespace CALRIRO.Registration.Web.Client.Pages
 
                 // Both the stored id and the visible selection are required. Either one alone
                 // leaves the select marked invalid.
-                if (StateContainer.RegisterModel.CategoryId > 0 && !string.IsNullOrEmpty(strselectedCategory))
+                if (StateContainer.RegisterModel.CategoryId > 0 && !string.IsNullOrEmpty(selectedCategory))
                 {
                     showInvalidClass = false;
                     isValidCategoryId = true;

@@ -669,16 +669,16 @@ namespace CALRIRO.Registration.Web.Client.Pages
                 else
                 {
                     string otpRandomKey = GenerateRandomOtpKey();
-                    var skipAuth = Config["OtpTokenKey"];
+                    var otpTokenKey = Config["OtpTokenKey"];
                     // A one-time random key is encrypted in the browser by the "encryptText"
                     // JavaScript function, using the configured key. The result goes along with
                     // the send request as a token.
-                    var tkn = await JSRuntime.InvokeAsync<string>("encryptText", otpRandomKey, skipAuth);
+                    var otpToken = await JSRuntime.InvokeAsync<string>("encryptText", otpRandomKey, otpTokenKey);
                     var response = await Http.PostAsJsonAsync("Register/SendOtpAsync", new OtpModel
                     {
                         CountryIsoCode = Code,
                         MobileWithCountryCode = _phoneNumberWithCode,
-                        OtpToken = tkn
+                        OtpToken = otpToken
                     });
 
                     if (response.StatusCode != HttpStatusCode.OK)
@@ -751,11 +751,11 @@ namespace CALRIRO.Registration.Web.Client.Pages
                         _isSuccessOtp = true;
                         _displayRequestOtpSuccess = true;
                         _otpRequired = false;
-                        string _phoneNumber = GetUserPhoneNumber();
+                        string phoneNumber = GetUserPhoneNumber();
                         StateContainer.SetPhoneCountryId(StateContainer.RegisterModel.PhoneCountryId);
                         StateContainer.SetPhoneNumber(StateContainer.RegisterModel.PhoneNumber);
                         StateContainer.SetPhoneNumberIsConfirmed(true);
-                        StateContainer.SetPhoneNumberAfterConfirmed(_phoneNumber);
+                        StateContainer.SetPhoneNumberAfterConfirmed(phoneNumber);
                     }
                     else
                     {
@@ -846,12 +846,12 @@ namespace CALRIRO.Registration.Web.Client.Pages
                 _displayRequestOtpSuccess = true;
                 _otpRequired = false;
 
-                string _phoneNumber = GetUserPhoneNumber();
+                string phoneNumber = GetUserPhoneNumber();
                 StateContainer.SetPhoneCountryId(StateContainer.RegisterModel.PhoneCountryId);
 
                 StateContainer.SetPhoneNumber(StateContainer.RegisterModel.PhoneNumber);
                 StateContainer.SetPhoneNumberIsConfirmed(true);
-                StateContainer.SetPhoneNumberAfterConfirmed(_phoneNumber);
+                StateContainer.SetPhoneNumberAfterConfirmed(phoneNumber);
 
                 StateHasChanged();
             }
